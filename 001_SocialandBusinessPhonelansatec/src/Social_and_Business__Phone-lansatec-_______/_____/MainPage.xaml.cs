@@ -10,7 +10,7 @@ using System.Windows.Media;
 using Microsoft.Phone.Controls;
 using 脑筋急转弯.XWcfSvc;
 using 脑筋急转弯.BingTranslator;
-using MySettings;
+using static 脑筋急转弯.MySettings;
 using Microsoft.Phone.Tasks;
 using System.IO;
 using System.Windows.Threading;

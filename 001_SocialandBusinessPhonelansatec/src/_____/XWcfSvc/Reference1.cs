@@ -51,19 +51,8 @@ namespace 脑筋急转弯.XWcfSvc {
         
         public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> CloseCompleted;
         
-        public Service1Client() {
-        }
-        
-        public Service1Client(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-        
-        public Service1Client(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-        
-        public Service1Client(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
+        public Service1Client() : 
+                base(GetDefaultBinding(), GetDefaultEndpointAddress()) {
         }
         
         public Service1Client(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
@@ -348,6 +337,21 @@ namespace 脑筋急转弯.XWcfSvc {
                 this.onCloseCompletedDelegate = new System.Threading.SendOrPostCallback(this.OnCloseCompleted);
             }
             base.InvokeAsync(this.onBeginCloseDelegate, null, this.onEndCloseDelegate, this.onCloseCompletedDelegate, userState);
+        }
+        
+        private static System.ServiceModel.Channels.Binding GetDefaultBinding() {
+            return new System.ServiceModel.BasicHttpBinding() { MaxReceivedMessageSize = 2147483647 };
+        }
+        
+        private static System.ServiceModel.EndpointAddress GetDefaultEndpointAddress() {
+            using (System.IO.Stream config = System.Windows.Application.GetResourceStream(new System.Uri("ServiceReferences.ClientConfig", System.UriKind.Relative)).Stream) {
+                foreach (System.Xml.Linq.XElement endpoint in System.Xml.Linq.XElement.Load(config).Descendants("endpoint")) {
+                    if (((string)(endpoint.Attribute("contract"))) == "XWcfSvc.IService1") {
+                        return new System.ServiceModel.EndpointAddress(((string)(endpoint.Attribute("address"))));
+                    }
+                }
+            }
+            throw new System.InvalidOperationException("ServiceReferences.ClientConfig has no endpoint for XWcfSvc.IService1.");
         }
         
         protected override 脑筋急转弯.XWcfSvc.IService1 CreateChannel() {
