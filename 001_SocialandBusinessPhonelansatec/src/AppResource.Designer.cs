@@ -55,333 +55,222 @@ namespace 脑筋急转弯 {
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 脑筋急转弯.
-        /// </summary>
         public static string AppTitle {
             get {
                 return ResourceManager.GetString("AppTitle", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 练习.
-        /// </summary>
         public static string Practice {
             get {
                 return ResourceManager.GetString("Practice", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 搜索.
-        /// </summary>
         public static string Search {
             get {
                 return ResourceManager.GetString("Search", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 关键字：.
-        /// </summary>
         public static string Keyword {
             get {
                 return ResourceManager.GetString("Keyword", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 没有包含“{0}”的题目.
-        /// </summary>
         public static string NoQuestionWithKeyword {
             get {
                 return ResourceManager.GetString("NoQuestionWithKeyword", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 看答案.
-        /// </summary>
         public static string ShowAnswer {
             get {
                 return ResourceManager.GetString("ShowAnswer", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 下一题.
-        /// </summary>
         public static string NextQuestion {
             get {
                 return ResourceManager.GetString("NextQuestion", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 答案是：.
-        /// </summary>
         public static string AnswerIs {
             get {
                 return ResourceManager.GetString("AnswerIs", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 朗读.
-        /// </summary>
         public static string Speak {
             get {
                 return ResourceManager.GetString("Speak", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 自动朗读下一题.
-        /// </summary>
         public static string AutoSpeakNext {
             get {
                 return ResourceManager.GetString("AutoSpeakNext", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 停止自动朗读.
-        /// </summary>
         public static string StopAutoSpeakNext {
             get {
                 return ResourceManager.GetString("StopAutoSpeakNext", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 分享.
-        /// </summary>
         public static string Share {
             get {
                 return ResourceManager.GetString("Share", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 电子邮件.
-        /// </summary>
         public static string Email {
             get {
                 return ResourceManager.GetString("Email", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 短信.
-        /// </summary>
         public static string Sms {
             get {
                 return ResourceManager.GetString("Sms", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 社交网络.
-        /// </summary>
         public static string Social {
             get {
                 return ResourceManager.GetString("Social", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to —— 来自“脑筋急转弯”.
-        /// </summary>
         public static string ShareSignature {
             get {
                 return ResourceManager.GetString("ShareSignature", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 计时赛.
-        /// </summary>
         public static string Game {
             get {
                 return ResourceManager.GetString("Game", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 开始.
-        /// </summary>
         public static string StartGame {
             get {
                 return ResourceManager.GetString("StartGame", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 停止.
-        /// </summary>
         public static string StopGame {
             get {
                 return ResourceManager.GetString("StopGame", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 调试：最后一题.
-        /// </summary>
         public static string StartDebug {
             get {
                 return ResourceManager.GetString("StartDebug", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to  我的新纪录！.
-        /// </summary>
         public static string NewHighScore {
             get {
                 return ResourceManager.GetString("NewHighScore", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to  总排行榜新纪录！.
-        /// </summary>
         public static string NewAllTimeHighScore {
             get {
                 return ResourceManager.GetString("NewAllTimeHighScore", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 你的名字：.
-        /// </summary>
         public static string UserName {
             get {
                 return ResourceManager.GetString("UserName", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 上传成绩.
-        /// </summary>
         public static string Submit {
             get {
                 return ResourceManager.GetString("Submit", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 取消.
-        /// </summary>
         public static string Cancel {
             get {
                 return ResourceManager.GetString("Cancel", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 我的最佳成绩.
-        /// </summary>
         public static string MyBestTime {
             get {
                 return ResourceManager.GetString("MyBestTime", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 总排行榜.
-        /// </summary>
         public static string LeaderBoard {
             get {
                 return ResourceManager.GetString("LeaderBoard", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 近七天排行榜.
-        /// </summary>
         public static string LeaderBoard7Days {
             get {
                 return ResourceManager.GetString("LeaderBoard7Days", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 设置.
-        /// </summary>
         public static string Settings {
             get {
                 return ResourceManager.GetString("Settings", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 不显示选项.
-        /// </summary>
         public static string NoChoices {
             get {
                 return ResourceManager.GetString("NoChoices", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 不显示答案.
-        /// </summary>
         public static string NoAnswer {
             get {
                 return ResourceManager.GetString("NoAnswer", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 语言.
-        /// </summary>
         public static string Language {
             get {
                 return ResourceManager.GetString("Language", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 没有网络连接.
-        /// </summary>
         public static string MessageNoNetwork {
             get {
                 return ResourceManager.GetString("MessageNoNetwork", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 服务器出错，请稍后再试.
-        /// </summary>
         public static string MsgServerError {
             get {
                 return ResourceManager.GetString("MsgServerError", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 请输入你的名字.
-        /// </summary>
         public static string MsgEmptyUser {
             get {
                 return ResourceManager.GetString("MsgEmptyUser", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 网络出错，成绩没有上传.
-        /// </summary>
         public static string MsgNetworkErrorForDataUpload {
             get {
                 return ResourceManager.GetString("MsgNetworkErrorForDataUpload", resourceCulture);
             }
         }
 
-        /// <summary>
-        ///   Looks up a localized string similar to 这个成绩没有进入排行榜.
-        /// </summary>
         public static string MsgDataUploadFail {
             get {
                 return ResourceManager.GetString("MsgDataUploadFail", resourceCulture);
