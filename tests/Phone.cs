@@ -71,6 +71,23 @@ namespace Tests
             return output.ToString();
         }
 
+        // lets timers and replies arrive until the output holds text
+        public string WaitFor(string text)
+        {
+            string output = "";
+            for (int i = 0; i < 40 && !output.Contains(text); i++)
+                output += Do("wait 0.5");
+            return output;
+        }
+
+        public string ShowWhen(Func<string, bool> ready)
+        {
+            string shown = Do("show");
+            for (int i = 0; i < 40 && !ready(shown); i++)
+                shown = Do("wait 0.5") + Do("show");
+            return shown;
+        }
+
         // "Kind NAME: text" of show's output
         public static string Text(string shown, string name)
         {
