@@ -77,7 +77,8 @@ namespace System.Windows
             foreach (XElement r in e.Elements().Where(c => c.Name.LocalName.EndsWith(".Resources")).Elements())
             {
                 ResourceDictionary resources = (ResourceDictionary)obj.GetType().GetProperty("Resources").GetValue(obj);
-                resources[(string)r.Attribute(Xaml + "Key") ?? (string)r.Attribute(Xaml + "Name")] = Create(r, component, fe, scope, null);
+                resources[(string)r.Attribute(Xaml + "Key") ?? (string)r.Attribute(Xaml + "Name")] = r.Name.LocalName == "DataTemplate"
+                    ? new DataTemplate { Content = r.Elements().First(), Component = component } : Create(r, component, fe, scope, null);
             }
             foreach (XAttribute a in e.Attributes())
             {
