@@ -1,8 +1,6 @@
 // Stand-in for the Windows Phone 7.1 (Silverlight) runtime: System.Windows.
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
-using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Resources;
@@ -131,12 +129,6 @@ namespace System.Windows
         {
             if (Loaded != null)
                 Loaded(this, new RoutedEventArgs());
-        }
-
-        internal void RaiseUnloaded()
-        {
-            if (Unloaded != null)
-                Unloaded(this, new RoutedEventArgs());
         }
     }
 
