@@ -81,6 +81,10 @@ namespace Tests
                 string shown = phone.Do("show");
                 Assert.Equal("没有包含“没有这个词”的题目", Phone.Text(shown, Practice + ".textBlockQuestion"));
                 Assert.Empty(Phone.Items(shown, Practice + ".listBoxChoices"));
+
+                phone.Do("type TextBoxKeyword 马");
+                phone.Do("tap " + Practice + ".buttonNext");
+                Assert.Equal("什么马不能骑？", Phone.Text(phone.Do("show"), Practice + ".textBlockQuestion"));
             }
         }
 

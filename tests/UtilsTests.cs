@@ -20,6 +20,12 @@ namespace Tests
         {
             IsoStore.SaveToIsoStore("cache/a.txt", Encoding.UTF8.GetBytes("saved"));
             Assert.Equal("saved", IsoStore.ReadFile("cache/a.txt"));
+            IsoStore.SaveToIsoStore("cache/sub/a.bin", new byte[2 * 1024 * 1024]);
+            Assert.Equal(2, IsoStore.GetAppDiskUsage());
+            Assert.Equal(2, IsoStore.GetDirectoryDiskUsage("cache"));
+            IsoStore.DeleteCacheDirectory();
+            Assert.False(IsoStore.FileExists("cache/a.txt"));
+            Assert.Equal(0, IsoStore.GetDirectoryDiskUsage("cache"));
 
             IsoStore.DeleteFile("blocks.txt");
             IsoStore.AppendUnicodeToTxtFile("blocks.txt", "问题一\r\n答案一\r\n\r\n");

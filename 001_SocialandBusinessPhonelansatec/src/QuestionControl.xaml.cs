@@ -46,7 +46,7 @@ namespace 脑筋急转弯
                 listBoxChoices.Visibility = Visibility.Collapsed;
                 textBlockAnswer.Visibility = Visibility.Collapsed;
                 buttonShowAnswer.Visibility = Visibility.Collapsed;
-                buttonNext.Visibility = Visibility.Collapsed;
+                buttonNext.Visibility = Visibility.Visible;
                 return;
             }
             Display(index, prefix);

@@ -164,11 +164,11 @@ namespace Utils
         private static long GetDiskUsageOfDir(IsolatedStorageFile isf, string dirName)
         {
             long size = 0;
-            foreach (string fileName in isf.GetFileNames(dirName + "\\" + "*"))
+            foreach (string fileName in isf.GetFileNames(dirName + "/" + "*"))
             {
                 try
                 {                  
-                  using (var isoFileStream = new IsolatedStorageFileStream(dirName + "\\" + fileName, FileMode.Open, isf))
+                  using (var isoFileStream = new IsolatedStorageFileStream(dirName + "/" + fileName, FileMode.Open, isf))
                     {
                         size += isoFileStream.Length;
                     }
@@ -176,9 +176,9 @@ namespace Utils
                 catch { }
             }
 
-            foreach (string directoryName in isf.GetDirectoryNames(dirName + "\\" + "*"))
+            foreach (string directoryName in isf.GetDirectoryNames(dirName + "/" + "*"))
             {
-                size += GetDiskUsageOfDir(isf, dirName + "\\" + directoryName);
+                size += GetDiskUsageOfDir(isf, dirName + "/" + directoryName);
             }
             return size;
         }
@@ -205,18 +205,18 @@ namespace Utils
         private static long DeleteFilesInDirectory(IsolatedStorageFile isf, string dirName)
         {
             long size = 0;
-            foreach (string fileName in isf.GetFileNames(dirName + "\\" + "*"))
+            foreach (string fileName in isf.GetFileNames(dirName + "/" + "*"))
             {
                 try
                 {
-                    isf.DeleteFile(dirName + "\\" + fileName);
+                    isf.DeleteFile(dirName + "/" + fileName);
                 }
                 catch { }
             }
 
-            foreach (string directoryName in isf.GetDirectoryNames(dirName + "\\" + "*"))
+            foreach (string directoryName in isf.GetDirectoryNames(dirName + "/" + "*"))
             {
-                DeleteFilesInDirectory(isf, dirName + "\\" + directoryName);
+                DeleteFilesInDirectory(isf, dirName + "/" + directoryName);
             }
             return size;
         }
