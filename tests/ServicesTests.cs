@@ -3,8 +3,10 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.ServiceModel;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -201,7 +203,27 @@ namespace Tests
                     string shown = phone.ShowWhen(s => Phone.Items(s, "listBoxApps").Count > 0);
                     Assert.Equal(new[] { "Brain Teasers", "Jokes", "Riddles" }, Phone.Items(shown, "listBoxApps"));
                 }
+                // a language that the list has no names in
+                using (Phone phone = new Phone(page: "/Utils;component/About.xaml?language=EN", proxy: "http://localhost:52380"))
+                {
+                    Assert.Equal(3, Phone.Items(phone.ShowWhen(s => Phone.Items(s, "listBoxApps").Count > 0), "listBoxApps").Count);
+                }
             }
+            // a proxy that answers with a page that is not XML
+            HttpListener proxy = new HttpListener();
+            proxy.Prefixes.Add("http://*:52381/");
+            proxy.Start();
+            using (Phone phone = new Phone(page: "/Utils;component/About.xaml", proxy: "http://localhost:52381"))
+            {
+                IAsyncResult request = proxy.BeginGetContext(null, null);
+                Assert.True(request.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(30)));
+                HttpListenerResponse response = proxy.EndGetContext(request).Response;
+                byte[] page = Encoding.UTF8.GetBytes("Service unavailable");
+                response.OutputStream.Write(page, 0, page.Length);
+                response.Close();
+                Assert.DoesNotContain("Unhandled exception", phone.Do("wait 1"));
+            }
+            proxy.Stop();
         }
     }
 }

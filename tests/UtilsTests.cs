@@ -8,7 +8,7 @@ using System.Windows.Navigation;
 using Utils;
 using Xunit;
 
-// the isolated store is one per process, and TFileStore.DeleteLocalFile removes it whole
+// the isolated store is one per process
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
@@ -69,8 +69,11 @@ namespace Tests
             IsoStore.SaveToIsoStore("value.xml", Encoding.UTF8.GetBytes("<not xml"));
             store.Reload();
             Assert.Equal("default", store.CurrentValue);
+            IsoStore.SaveToIsoStore("kept.txt", Encoding.UTF8.GetBytes("kept"));
             store.DeleteLocalFile();
             Assert.False(IsoStore.FileExists("value.xml"));
+            Assert.Equal("kept", IsoStore.ReadFile("kept.txt"));
+            IsoStore.DeleteFile("kept.txt");
         }
 
         [Fact]

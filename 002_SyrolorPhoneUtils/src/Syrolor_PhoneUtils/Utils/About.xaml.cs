@@ -58,13 +58,21 @@ namespace Utils
             {
                 return;
             }
-            XElement playlistData = XElement.Parse(e.Result);
+            XElement playlistData;
+            try
+            {
+                playlistData = XElement.Parse(e.Result);
+            }
+            catch (System.Xml.XmlException ex)
+            {
+                return;
+            }
             IEnumerable<AppLink> query = from link in playlistData.Descendants("AppLink")
                                          select new AppLink()
                                          {
-                                             PicUrl = link.Element("PicUrl").Value,
-                                             Identifier = link.Element("Identifier").Value,
-                                             AppName = link.Element("AppName" + m_appNamePostFix).Value
+                                             PicUrl = (string)link.Element("PicUrl"),
+                                             Identifier = (string)link.Element("Identifier"),
+                                             AppName = (string)link.Element("AppName" + m_appNamePostFix)
                                          };
             this.listBoxApps.ItemsSource = null;
             this.listBoxApps.ItemsSource = query;

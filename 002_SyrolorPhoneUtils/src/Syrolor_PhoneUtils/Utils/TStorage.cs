@@ -321,7 +321,6 @@ namespace Utils
                     {
                         isoStore.DeleteFile(m_fileDTypesPath);
                     }
-                    isoStore.Remove();
                 }
             }
             catch (IsolatedStorageException ex)
