@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
+using System.Windows.Controls;
 using Xunit;
 using 脑筋急转弯;
 
@@ -147,6 +148,24 @@ namespace Tests
                 Assert.Equal("我的最佳成績", Phone.Text(shown, "ButtonMyBestTime"));
                 Assert.Contains(Phone.Problems("3600Fanti.txt"), p => p.Question == Phone.Text(shown, Practice + ".textBlockQuestion"));
             }
+            // nothing saved: the phone's own Traditional Chinese
+            using (Phone phone = new Phone(locale: "zh_TW.UTF-8"))
+            {
+                Assert.Contains(Phone.Problems("3600Fanti.txt"), p => p.Question == Phone.Text(phone.Do("show"), Practice + ".textBlockQuestion"));
+            }
+        }
+
+        [Fact]
+        public void ARightGameAnswerCountsOnceAfterThePageIsLoadedAgain()
+        {
+            App app = new App();
+            app.RootFrame.Navigate(new Uri("/MainPage.xaml", UriKind.Relative));
+            MainPage page = (MainPage)app.RootFrame.Content;
+            page.RaiseLoaded(); // back from the mail or SMS compose task
+            QuestionControl game = (QuestionControl)page.FindName(Game);
+            ListBox choices = (ListBox)game.FindName("listBoxChoices");
+            choices.SelectedIndex = choices.Items.IndexOf(game.CurrentQuestion.Answer);
+            Assert.StartsWith("2: ", ((TextBlock)game.FindName("textBlockQuestion")).Text);
         }
 
         [Fact]

@@ -16,7 +16,7 @@ namespace Tests
         private readonly Process m_process;
         private readonly BlockingCollection<string> m_lines = new BlockingCollection<string>();
 
-        public Phone(string dataHome = null, string page = null, string proxy = null)
+        public Phone(string dataHome = null, string page = null, string proxy = null, string locale = null)
         {
             DataHome = dataHome ?? Directory.CreateTempSubdirectory("phone").FullName;
             ProcessStartInfo start = new ProcessStartInfo("dotnet")
@@ -32,6 +32,8 @@ namespace Tests
             start.Environment["XDG_DATA_HOME"] = DataHome;
             if (proxy != null)
                 start.Environment["http_proxy"] = proxy;
+            if (locale != null)
+                start.Environment["LC_ALL"] = locale;
             m_process = Process.Start(start);
             m_process.OutputDataReceived += (s, e) => { if (e.Data == null) m_lines.CompleteAdding(); else m_lines.Add(e.Data); };
             m_process.BeginOutputReadLine();

@@ -35,15 +35,15 @@ namespace 脑筋急转弯
             //No setting will use OS's current UI culture
             if (string.IsNullOrEmpty(MySettings.Setting.GeneralSetting.CurrentValue.UILocale))
             {
-                switch (Thread.CurrentThread.CurrentUICulture.Name)
+                switch (Thread.CurrentThread.CurrentUICulture.Name.ToLowerInvariant())
                 {
-                    case "zh-Hans":
-                    case "zh-CHS":
+                    case "zh-hans":
+                    case "zh-chs":
                     case "zh-cn":
                     case "zh-sg":
                         return "zh-cn"; // Simplified Chinese
-                    case "zh-Hant":
-                    case "zh-CHT":
+                    case "zh-hant":
+                    case "zh-cht":
                     case "zh-tw":
                     case "zh-hk":
                         return "zh-tw"; // Traditional Chinese

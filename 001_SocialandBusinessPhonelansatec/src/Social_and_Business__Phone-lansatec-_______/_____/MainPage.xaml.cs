@@ -67,12 +67,15 @@ namespace 脑筋急转弯
         void MainPage_Loaded(object sender, RoutedEventArgs e)
         {
             InitializeProblems();
+            QuestionPracticeControl.OnSucceedAnswer -= new QuestionControl.VoidFunctionNoParam(OnSuccessAnswerPracticeQuestion);
             QuestionPracticeControl.OnSucceedAnswer += new QuestionControl.VoidFunctionNoParam(OnSuccessAnswerPracticeQuestion);
             QuestionPracticeControl.DisplayNextQuestion();
             QuestionPracticeControl.TakeOption = true;
             QuestionPracticeControl.UseKeyword = true;
 
+            QuestionGameControl.OnSucceedAnswer -= new QuestionControl.VoidFunctionNoParam(OnSuccessAnswerGameQuestion);
             QuestionGameControl.OnSucceedAnswer += new QuestionControl.VoidFunctionNoParam(OnSuccessAnswerGameQuestion);
+            QuestionGameControl.OnWrongAnswer -= new QuestionControl.VoidFunctionNoParam(OnWrongAnswerGameQuestion);
             QuestionGameControl.OnWrongAnswer += new QuestionControl.VoidFunctionNoParam(OnWrongAnswerGameQuestion);
             QuestionGameControl.DisplayNextQuestion(GetGamePrefix());
         }
