@@ -54,7 +54,7 @@ namespace Utils
 
         public static void SaveToIsoStore(string fileName, byte[] data)
         {
-            IncreaseIsolatedStorageSpace((long)data.Length);
+            IncreaseIsolatedStorageSpace(data.Length);
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
             {
                 // This function will create the subdirectory names + files if they don't exist.

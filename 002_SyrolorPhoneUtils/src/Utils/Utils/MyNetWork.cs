@@ -23,8 +23,8 @@ namespace Utils
         {
             if (System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable())
             {
-                if ((int)Microsoft.Phone.Net.NetworkInformation.NetworkInterface.NetworkInterfaceType == (int)Microsoft.Phone.Net.NetworkInformation.NetworkInterfaceType.MobileBroadbandGsm ||
-                    (int)Microsoft.Phone.Net.NetworkInformation.NetworkInterface.NetworkInterfaceType == (int)Microsoft.Phone.Net.NetworkInformation.NetworkInterfaceType.MobileBroadbandCdma)
+                if (Microsoft.Phone.Net.NetworkInformation.NetworkInterface.NetworkInterfaceType == Microsoft.Phone.Net.NetworkInformation.NetworkInterfaceType.MobileBroadbandGsm ||
+                    Microsoft.Phone.Net.NetworkInformation.NetworkInterface.NetworkInterfaceType == Microsoft.Phone.Net.NetworkInformation.NetworkInterfaceType.MobileBroadbandCdma)
                 {
                     return true;
                 }
