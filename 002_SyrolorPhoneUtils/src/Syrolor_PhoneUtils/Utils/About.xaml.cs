@@ -58,16 +58,16 @@ namespace Utils
             {
                 return;
             }
-            XElement playlistData;
+            XElement appListData;
             try
             {
-                playlistData = XElement.Parse(e.Result);
+                appListData = XElement.Parse(e.Result);
             }
             catch (System.Xml.XmlException ex)
             {
                 return;
             }
-            IEnumerable<AppLink> query = from link in playlistData.Descendants("AppLink")
+            IEnumerable<AppLink> query = from link in appListData.Descendants("AppLink")
                                          select new AppLink()
                                          {
                                              PicUrl = (string)link.Element("PicUrl"),
